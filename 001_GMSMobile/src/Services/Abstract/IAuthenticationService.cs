@@ -1,0 +1,7 @@
+namespace GMSMobile.Services.Abstract
+{
+    public interface IAuthenticationService
+    {
+        string GetSession(string username, string password);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GMSMobile.Utilities
+{
+    public interface IClearCookiesImplementation
+    {
+        void Clear();
+    }
+}
