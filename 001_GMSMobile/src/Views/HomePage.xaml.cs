@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GMSMobile.Views
 {
-    [XamlFilePath("Views\\HomePage.xaml")]
     public partial class HomePage : ContentPage
     {
         /// <summary>

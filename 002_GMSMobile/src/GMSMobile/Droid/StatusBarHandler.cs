@@ -1,5 +1,7 @@
 using GMSMobile.Utilities;
 
+[assembly: Xamarin.Forms.Dependency(typeof(GMSMobile.Droid.StatusBarHandler))]
+
 namespace GMSMobile.Droid
 {
     /// <summary>

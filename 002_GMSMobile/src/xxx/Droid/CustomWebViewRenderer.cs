@@ -10,6 +10,7 @@ using Java.Lang;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using ProgressBar = Android.Widget.ProgressBar;
 
 namespace xxx.Droid
 {

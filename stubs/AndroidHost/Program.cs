@@ -1,0 +1,28 @@
+// Host example: does Android's part and nothing more. It launches the app's MainLauncher activity on the stand-in
+// device (stubs/Android), then reads the user's touches from standard input, one a line, and prints the screen.
+using System;
+using Android.App;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+var activity = Activity.LaunchMainLauncher(typeof(GMSMobile.Droid.MainActivity).Assembly);
+Console.WriteLine($"window: {activity.Window.Flags}, orientation: {activity.RequestedOrientation}");
+PrintScreen();
+for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";)
+{
+    var words = line.Trim().Split(' ', 3);
+    var page = Shell.Current.CurrentPage;
+    switch (words[0])
+    {
+        default:
+            Console.WriteLine("touches: quit");
+            break;
+    }
+    PrintScreen();
+}
+
+void PrintScreen()
+{
+    var page = Shell.Current.CurrentPage;
+    Console.WriteLine($"location: {Shell.Current.CurrentState.Location}, page: {page?.GetType().Name}");
+}
