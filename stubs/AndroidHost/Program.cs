@@ -14,8 +14,14 @@ for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";)
     var page = Shell.Current.CurrentPage;
     switch (words[0])
     {
+        case "type":
+            page.FindByName<Entry>(words[1]).Text = words.Length > 2 ? words[2] : "";
+            break;
+        case "tap":
+            ((IButtonController)page.FindByName<Button>(words[1])).SendClicked();
+            break;
         default:
-            Console.WriteLine("touches: quit");
+            Console.WriteLine("touches: type NAME TEXT, tap NAME, quit");
             break;
     }
     PrintScreen();

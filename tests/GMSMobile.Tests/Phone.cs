@@ -1,7 +1,11 @@
+extern alias portal;
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Android.App;
 using GMSMobile.Droid;
+using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -9,12 +13,40 @@ using Xunit;
 
 namespace GMSMobile.Tests
 {
-    /// <summary>The stand-in device the tests launch the app on.</summary>
+    /// <summary>The stand-in device the tests launch the app on, and the user's touches.</summary>
     static class Phone
     {
-        /// <summary>A device with nothing stored yet.</summary>
-        public static void Reset() => Environment.SetEnvironmentVariable("GMSMOBILE_DATA", Directory.CreateTempSubdirectory("gmsmobile").FullName);
+        /// <summary>The portal stand-in, started once on a free loopback port.</summary>
+        public static readonly string Endpoint = StartPortal();
+
+        /// <summary>A device with nothing stored yet, pointed at the portal stand-in.</summary>
+        public static void Reset()
+        {
+            Environment.SetEnvironmentVariable("GMSMOBILE_DATA", Directory.CreateTempSubdirectory("gmsmobile").FullName);
+            Environment.SetEnvironmentVariable("GMSMOBILE_ENDPOINT", Endpoint);
+        }
 
         public static FormsAppCompatActivity Launch() => (FormsAppCompatActivity)Activity.LaunchMainLauncher(typeof(MainActivity).Assembly);
+
+        public static void Type(string entry, string text) => Shell.Current.CurrentPage.FindByName<Entry>(entry).Text = text;
+
+        public static void Tap(string button) => ((IButtonController)Shell.Current.CurrentPage.FindByName<Button>(button)).SendClicked();
+
+        public static void SignIn(string username, string password)
+        {
+            Type("UsernameEntry", username);
+            Type("PasswordEntry", password);
+            Tap("LoginButton");
+        }
+
+        static string StartPortal()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var endpoint = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+            probe.Stop();
+            portal::GymPortal.Portal.Start(endpoint);
+            return endpoint;
+        }
     }
 }

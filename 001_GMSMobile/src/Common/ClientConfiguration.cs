@@ -13,6 +13,7 @@ namespace GMSMobile.Common
         {
             string endPoint = "";
             endPoint = "https://my.gymportal.example/";
+            endPoint = System.Environment.GetEnvironmentVariable("GMSMOBILE_ENDPOINT") ?? endPoint;
 
             return endPoint;
         }

@@ -15,7 +15,7 @@ namespace GMSMobile.Utilities
         {
             string retVal = Xamarin.Essentials.Preferences.Get(key, "");
             if (!string.IsNullOrWhiteSpace(retVal))
-                retVal = Encryption.Decrypt(retVal, "", 256);
+                retVal = Encryption.Decrypt(retVal, "ENCRYPTION_KEY_PLACEHOLDER", 256);
             return retVal;
         }
 
