@@ -75,6 +75,19 @@ namespace Android.OS
 {
     public class Bundle : Java.Lang.Object { }
 
+    /// <summary>The main thread's queue: work posted while an input is handled runs once it is done.</summary>
+    public static class Looper
+    {
+        static readonly Queue<Action> posted = new Queue<Action>();
+        public static void Post(Action work) => posted.Enqueue(work);
+
+        public static void Loop()
+        {
+            while (posted.Count > 0)
+                posted.Dequeue()();
+        }
+    }
+
     public static class Environment
     {
         public const string DirectoryPictures = "Pictures";
@@ -194,6 +207,7 @@ namespace Android.App
             beforeCreate?.Invoke(activity);
             activity.OnCreate(null);
             activity.OnStart();
+            Looper.Loop();
             return activity;
         }
 

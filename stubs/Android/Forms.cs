@@ -68,7 +68,7 @@ namespace Xamarin.Forms.Platform.Android
         static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached("Renderer", typeof(object), typeof(Platform), null,
             propertyChanged: (element, oldValue, newValue) => ((VisualElement)element).IsPlatformEnabled = newValue != null);
 
-        public static object GetRenderer(VisualElement element) => element.GetValue(RendererProperty);
+        public static object GetRenderer(VisualElement element) => element?.GetValue(RendererProperty);
         public static void SetRenderer(VisualElement element, object renderer) => element.SetValue(RendererProperty, renderer);
     }
 
@@ -146,7 +146,7 @@ namespace Xamarin.Forms.Platform.Android
             shell.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(Shell.CurrentItem) || e.PropertyName == nameof(Shell.CurrentState))
-                    Show();
+                    Looper.Post(Show);
             };
             Show();
         }

@@ -20,10 +20,14 @@ for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";)
         case "tap":
             ((IButtonController)page.FindByName<Button>(words[1])).SendClicked();
             break;
+        case "link":
+            WebView().FollowLink(words[1]);
+            break;
         default:
-            Console.WriteLine("touches: type NAME TEXT, tap NAME, quit");
+            Console.WriteLine("touches: type NAME TEXT, tap NAME, link URL, quit");
             break;
     }
+    Android.OS.Looper.Loop();
     PrintScreen();
 }
 
@@ -31,4 +35,10 @@ void PrintScreen()
 {
     var page = Shell.Current.CurrentPage;
     Console.WriteLine($"location: {Shell.Current.CurrentState.Location}, page: {page?.GetType().Name}");
+    if (WebView() is Android.Webkit.WebView web)
+        Console.WriteLine($"web view: {web.Url} ({web.Settings.UserAgentString})");
 }
+
+// The page's web view as the stand-in device holds it.
+Android.Webkit.WebView WebView() =>
+    (Platform.GetRenderer(Shell.Current.CurrentPage?.FindByName<Xamarin.Forms.WebView>("pWebView")) as WebViewRenderer)?.Control;

@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using Android.App;
+
 using GMSMobile.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -30,7 +31,21 @@ namespace GMSMobile.Tests
 
         public static void Type(string entry, string text) => Shell.Current.CurrentPage.FindByName<Entry>(entry).Text = text;
 
-        public static void Tap(string button) => ((IButtonController)Shell.Current.CurrentPage.FindByName<Button>(button)).SendClicked();
+        public static void Tap(string button)
+        {
+            ((IButtonController)Shell.Current.CurrentPage.FindByName<Button>(button)).SendClicked();
+            Android.OS.Looper.Loop();
+        }
+
+        /// <summary>The current page's web view as the device holds it.</summary>
+        public static Android.Webkit.WebView WebView() =>
+            ((WebViewRenderer)Platform.GetRenderer(Shell.Current.CurrentPage.FindByName<WebView>("pWebView"))).Control;
+
+        public static void Link(string url)
+        {
+            WebView().FollowLink(url);
+            Android.OS.Looper.Loop();
+        }
 
         public static void SignIn(string username, string password)
         {

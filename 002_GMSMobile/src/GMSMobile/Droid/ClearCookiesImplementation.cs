@@ -8,6 +8,8 @@ using Android.Widget;
 using GMSMobile.Droid;
 using GMSMobile.Utilities;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ClearCookiesImplementation))]
+
 namespace GMSMobile.Droid
 {
     /// <summary>

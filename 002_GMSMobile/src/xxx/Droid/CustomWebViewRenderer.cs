@@ -12,6 +12,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ProgressBar = Android.Widget.ProgressBar;
 
+[assembly: ExportRenderer(typeof(Xamarin.Forms.WebView), typeof(xxx.Droid.CustomWebViewRenderer))]
+
 namespace xxx.Droid
 {
     /// <summary>
