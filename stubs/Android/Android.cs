@@ -219,6 +219,7 @@ namespace Android.App
         public void RequestPermissions(string[] permissions, int requestCode)
         {
             var results = permissions.Select(p => DeniedPermissions.Contains(p) ? Permission.Denied : Permission.Granted).ToArray();
+            Console.WriteLine("permissions asked: " + string.Join(", ", permissions.Select((p, i) => $"{p} {results[i]}")));
             OnRequestPermissionsResult(requestCode, permissions, results);
         }
 

@@ -23,8 +23,20 @@ for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";)
         case "link":
             WebView().FollowLink(words[1]);
             break;
+        case "upload":
+            WebView().TapFileInput();
+            break;
+        case "pick":
+            activity.FinishStartedActivity(Result.Ok, new Android.Content.Intent { Data = Android.Net.Uri.FromFile(new Java.IO.File(words[1])) });
+            break;
+        case "camera":
+            activity.FinishStartedActivity(Result.Ok, null);
+            break;
+        case "reselect":
+            ((ShellItemRenderer)((ShellRenderer)Platform.GetRenderer(Shell.Current)).CurrentItemRenderer).OnNavigationItemReselected();
+            break;
         default:
-            Console.WriteLine("touches: type NAME TEXT, tap NAME, link URL, quit");
+            Console.WriteLine("touches: type NAME TEXT, tap NAME, link URL, upload, pick PATH, camera, reselect, quit");
             break;
     }
     Android.OS.Looper.Loop();
@@ -36,7 +48,9 @@ void PrintScreen()
     var page = Shell.Current.CurrentPage;
     Console.WriteLine($"location: {Shell.Current.CurrentState.Location}, page: {page?.GetType().Name}");
     if (WebView() is Android.Webkit.WebView web)
-        Console.WriteLine($"web view: {web.Url} ({web.Settings.UserAgentString})");
+        Console.WriteLine($"web view: {web.Url} ({web.Settings.UserAgentString}), chosen files: {string.Join(" ", web.ChosenFiles ?? [])}");
+    if (activity.StartedForResult != null)
+        Console.WriteLine("chooser: pick PATH or camera");
 }
 
 // The page's web view as the stand-in device holds it.

@@ -27,7 +27,8 @@ namespace GMSMobile.Tests
             Environment.SetEnvironmentVariable("GMSMOBILE_ENDPOINT", Endpoint);
         }
 
-        public static FormsAppCompatActivity Launch() => (FormsAppCompatActivity)Activity.LaunchMainLauncher(typeof(MainActivity).Assembly);
+        public static FormsAppCompatActivity Launch(Action<Activity> beforeCreate = null) =>
+            (FormsAppCompatActivity)Activity.LaunchMainLauncher(typeof(MainActivity).Assembly, beforeCreate);
 
         public static void Type(string entry, string text) => Shell.Current.CurrentPage.FindByName<Entry>(entry).Text = text;
 
