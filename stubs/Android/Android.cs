@@ -310,7 +310,6 @@ namespace Android.Webkit
         WebViewClient client;
 
         public WebSettings Settings { get; } = new WebSettings();
-        public WebChromeClient ChromeClient => chromeClient;
         public string Url { get; private set; }
         /// <summary>What the page's file input last received.</summary>
         public IList<Android.Net.Uri> ChosenFiles { get; private set; }
