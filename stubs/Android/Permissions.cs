@@ -2,6 +2,7 @@
 // comes back through the activity's OnRequestPermissionsResult to PermissionsImplementation.Current.
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Android.App;
 using Plugin.Permissions.Abstractions;
@@ -52,32 +53,28 @@ namespace Plugin.Permissions
     public class PermissionsImplementation : IPermissions
     {
         const int RequestCode = 24;
-        readonly Dictionary<string, PermissionStatus> statuses = new Dictionary<string, PermissionStatus>();
-        Activity activity;
+        readonly ConditionalWeakTable<Activity, Dictionary<string, PermissionStatus>> statuses =
+            new ConditionalWeakTable<Activity, Dictionary<string, PermissionStatus>>();
         BasePermission requested;
         TaskCompletionSource<PermissionStatus> pending;
 
         public static PermissionsImplementation Current { get; } = new PermissionsImplementation();
 
+        Dictionary<string, PermissionStatus> Statuses => statuses.GetOrCreateValue(Xamarin.Essentials.Platform.CurrentActivity);
+
         public Task<PermissionStatus> CheckPermissionStatusAsync<T>() where T : BasePermission, new() => new T().CheckPermissionStatusAsync();
 
         internal PermissionStatus StatusOf(BasePermission permission)
         {
-            if (activity != Xamarin.Essentials.Platform.CurrentActivity)
-            {
-                activity = Xamarin.Essentials.Platform.CurrentActivity;
-                statuses.Clear();
-            }
-            var found = permission.AndroidPermissions.Select(p => statuses.TryGetValue(p, out var s) ? s : PermissionStatus.Unknown).ToList();
+            var found = permission.AndroidPermissions.Select(p => Statuses.TryGetValue(p, out var s) ? s : PermissionStatus.Unknown).ToList();
             return found.Contains(PermissionStatus.Denied) ? PermissionStatus.Denied : found.Contains(PermissionStatus.Unknown) ? PermissionStatus.Unknown : PermissionStatus.Granted;
         }
 
         internal Task<PermissionStatus> RequestAsync(BasePermission permission)
         {
-            StatusOf(permission);
             requested = permission;
             var answer = pending = new TaskCompletionSource<PermissionStatus>();
-            activity.RequestPermissions(permission.AndroidPermissions, RequestCode);
+            Xamarin.Essentials.Platform.CurrentActivity.RequestPermissions(permission.AndroidPermissions, RequestCode);
             return answer.Task;
         }
 
@@ -86,7 +83,7 @@ namespace Plugin.Permissions
             if (requestCode != RequestCode || pending == null)
                 return;
             for (int i = 0; i < permissions.Length; i++)
-                statuses[permissions[i]] = grantResults[i] == AndroidPermission.Granted ? PermissionStatus.Granted : PermissionStatus.Denied;
+                Statuses[permissions[i]] = grantResults[i] == AndroidPermission.Granted ? PermissionStatus.Granted : PermissionStatus.Denied;
             var answered = pending;
             pending = null;
             answered.SetResult(StatusOf(requested));
