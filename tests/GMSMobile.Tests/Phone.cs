@@ -55,12 +55,19 @@ namespace GMSMobile.Tests
             Tap("LoginButton");
         }
 
-        static string StartPortal()
+        /// <summary>A loopback address that nothing listens on.</summary>
+        public static string FreeEndpoint()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var endpoint = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
             probe.Stop();
+            return endpoint;
+        }
+
+        static string StartPortal()
+        {
+            var endpoint = FreeEndpoint();
             portal::GymPortal.Portal.Start(endpoint);
             return endpoint;
         }

@@ -59,8 +59,11 @@ namespace GMSMobile.Tests
             var activity = Phone.Launch();
             Phone.SignIn("aoife", "");
             Phone.SignIn("aoife", "Bench-2026");
+            // A portal that cannot be reached refuses the sign-in too.
+            System.Environment.SetEnvironmentVariable("GMSMOBILE_ENDPOINT", Phone.FreeEndpoint());
+            Phone.SignIn("aoife", "Squat-2026");
 
-            Assert.Equal(new[] { "Invalid Login, try again", "Invalid Login, try again" }, activity.Alerts);
+            Assert.Equal(new[] { "Invalid Login, try again", "Invalid Login, try again", "Invalid Login, try again" }, activity.Alerts);
             Assert.IsType<LoginPage>(Shell.Current.CurrentPage);
             Assert.Empty(Preferences.CustomSessionIdGet());
         }

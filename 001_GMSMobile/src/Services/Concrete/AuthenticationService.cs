@@ -29,26 +29,34 @@ namespace GMSMobile.Services.Concrete
 
             AuthenticatedUserModel authenticateduser = new AuthenticatedUserModel();
 
-            using (var httpClient = new HttpClient())
+            try
             {
+                using (var httpClient = new HttpClient())
+                {
                
-                var postJson = JsonConvert.SerializeObject(login);
-                var bytesJson = Encoding.UTF8.GetBytes(postJson);
-                var byteContent = new ByteArrayContent(bytesJson);
+                    var postJson = JsonConvert.SerializeObject(login);
+                    var bytesJson = Encoding.UTF8.GetBytes(postJson);
+                    var byteContent = new ByteArrayContent(bytesJson);
 
-                byteContent.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-                var baseViewModel = new BaseViewModel();
-                var response = Task.Run(() => httpClient.PostAsync($"{baseViewModel.ApplicationUrl}/api/prilavexdata/User/CustomSessionId", byteContent));
+                    byteContent.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                    var baseViewModel = new BaseViewModel();
+                    var response = Task.Run(() => httpClient.PostAsync($"{baseViewModel.ApplicationUrl}/api/prilavexdata/User/CustomSessionId", byteContent));
                 
-                response.Wait();
+                    response.Wait();
 
-                var result = Task.Run(() => response.Result.Content.ReadAsStringAsync());
-                result.Wait();
+                    var result = Task.Run(() => response.Result.Content.ReadAsStringAsync());
+                    result.Wait();
                
-                authenticateduser = JsonConvert.DeserializeObject<AuthenticatedUserModel>(result.Result);
+                    authenticateduser = JsonConvert.DeserializeObject<AuthenticatedUserModel>(result.Result);
+                }
+            }
+            catch (System.Exception)
+            {
+                // No answer, an error page or a body that is not JSON: the sign-in is refused.
+                return string.Empty;
             }
 
-            if (authenticateduser.IsAuthenticated)
+            if (authenticateduser != null && authenticateduser.IsAuthenticated)
             {
                 Preferences.IndividualIdSet(authenticateduser.Id.ToString());
                 Preferences.DashboardOrganisationSet(authenticateduser.OrganisationId.ToString());
