@@ -339,7 +339,7 @@ namespace Android.Webkit
             readonly WebView page;
             public FileInput(WebView page) { this.page = page; }
             public void OnReceiveValue(Java.Lang.Object value) =>
-                page.ChosenFiles = ((Android.Runtime.JavaArray)value).Items.Cast<Android.Net.Uri>().ToList();
+                page.ChosenFiles = ((Android.Runtime.JavaArray)value)?.Items.Cast<Android.Net.Uri>().ToList();
         }
     }
 

@@ -32,11 +32,14 @@ for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";)
         case "camera":
             activity.FinishStartedActivity(Result.Ok, null);
             break;
+        case "cancel":
+            activity.FinishStartedActivity(Result.Canceled, null);
+            break;
         case "reselect":
             ((ShellItemRenderer)((ShellRenderer)Platform.GetRenderer(Shell.Current)).CurrentItemRenderer).OnNavigationItemReselected();
             break;
         default:
-            Console.WriteLine("touches: type NAME TEXT, tap NAME, link URL, upload, pick PATH, camera, reselect, quit");
+            Console.WriteLine("touches: type NAME TEXT, tap NAME, link URL, upload, pick PATH, camera, cancel, reselect, quit");
             break;
     }
     Android.OS.Looper.Loop();
@@ -50,7 +53,7 @@ void PrintScreen()
     if (WebView() is Android.Webkit.WebView web)
         Console.WriteLine($"web view: {web.Url} ({web.Settings.UserAgentString}), chosen files: {string.Join(" ", web.ChosenFiles ?? [])}");
     if (activity.StartedForResult != null)
-        Console.WriteLine("chooser: pick PATH or camera");
+        Console.WriteLine("chooser: pick PATH, camera or cancel");
 }
 
 // The page's web view as the stand-in device holds it.

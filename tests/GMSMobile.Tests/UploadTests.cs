@@ -51,6 +51,11 @@ namespace GMSMobile.Tests
             activity.FinishStartedActivity(Result.Ok, null);
             Assert.Same(capture.Extras[MediaStore.ExtraOutput], web.ChosenFiles.Single());
             Assert.Matches("^content://com.caldalia.gmsmobile.fileprovider/files/Pictures/GMSMobile/IMG_[0-9]+.jpg$", web.ChosenFiles.Single().ToString());
+
+            // Backing out of the chooser or the camera hands the page no file.
+            web.TapFileInput();
+            activity.FinishStartedActivity(Result.Canceled, null);
+            Assert.Null(web.ChosenFiles);
         }
 
         [Fact]

@@ -76,8 +76,8 @@ namespace GMSMobile.Droid
                 {
                     result = mCapturedImageURI;
                 }
-                // The callback is always sent a one-element array, even when the user cancelled.
-                UploadMessage.OnReceiveValue((Java.Lang.Object)(new Android.Net.Uri[] { (Android.Net.Uri)result }));
+                // The callback is sent a one-element array, or null when the user cancelled.
+                UploadMessage.OnReceiveValue(resultCode == global::Android.App.Result.Ok ? (Java.Lang.Object)(new Android.Net.Uri[] { (Android.Net.Uri)result }) : null);
                 // Cleared so the same callback is not answered twice.
                 UploadMessage = null;
 
