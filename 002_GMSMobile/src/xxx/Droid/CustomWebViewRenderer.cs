@@ -51,7 +51,9 @@ namespace xxx.Droid
                 // Only phones get this user agent; other idioms keep the WebView default.
                 webSetting.UserAgentString = "CALBETORMobileApp";
             }
+#if DEBUG
             Android.Webkit.WebView.SetWebContentsDebuggingEnabled(true);
+#endif
             var fileChooserWebChromeClient = new FileChooserWebChromeClient(((uploadMsg, acceptType, capture) =>
             {
                 // Stored statically so MainActivity can answer it once the chooser returns; a
@@ -112,8 +114,8 @@ namespace xxx.Droid
             }
 
             /// <summary>
-            /// Returning true tells the WebView the callback will be answered; any exception from
-            /// the chooser is swallowed, so that callback may then stay unanswered.
+            /// Returning true tells the WebView the callback will be answered; if the chooser throws,
+            /// it is answered with null, as a cancel.
             /// </summary>
             public override bool OnShowFileChooser(Android.Webkit.WebView webView, IValueCallback uploadMsg, FileChooserParams fileChooserParams)
             {
@@ -123,7 +125,7 @@ namespace xxx.Droid
                 }
                 catch (System.Exception)
                 {
-
+                    uploadMsg.OnReceiveValue(null);
                 }
                 return true;
             }
@@ -140,6 +142,8 @@ namespace xxx.Droid
                 // Hidden only at 100, so a load that stops earlier leaves it showing.
                 if (newProgress == 100)
                     ProgressBar.Visibility = global::Android.Views.ViewStates.Invisible;
+                else
+                    ProgressBar.Visibility = global::Android.Views.ViewStates.Visible;
             }
         }
     }
