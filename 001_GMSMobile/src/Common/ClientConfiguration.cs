@@ -11,27 +11,17 @@ namespace GMSMobile.Common
 
         public static string GetEndPoint()
         {
-            string endPoint = "";
-            endPoint = "https://my.gymportal.example/";
-            endPoint = System.Environment.GetEnvironmentVariable("GMSMOBILE_ENDPOINT") ?? endPoint;
-
-            return endPoint;
+            return System.Environment.GetEnvironmentVariable("GMSMOBILE_ENDPOINT") ?? "https://my.gymportal.example/";
         }
 
         public static string GetLoginLogo()
         {
-            string logoFile = "";
-            logoFile = "FGLoginLogo.png";
-
-            return logoFile;
+            return "FGLoginLogo.png";
         }
 
         public static string GetLoginBackground()
         {
-            string backGroundFile = "";
-            backGroundFile = "FGLoginBackground.jpg";
-
-            return backGroundFile;
+            return "FGLoginBackground.jpg";
         }
     }
 }
