@@ -34,8 +34,7 @@ namespace GMSMobile.Droid
                     // Reads WebViewSource by reflection, so any binding context exposing that
                     // property works.
                     PropertyInfo info = source.GetType().GetProperty("WebViewSource");
-                    var Source = String.Format("{0}", info.GetValue(source));
-                    webView.Source = Source;
+                    webView.Source = String.Format("{0}", info.GetValue(source));
                 }
             }
         }

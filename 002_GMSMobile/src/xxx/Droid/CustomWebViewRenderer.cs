@@ -91,7 +91,7 @@ namespace xxx.Droid
             var progressbar = new ProgressBar(ctx, null, global::Android.Resource.Attribute.ProgressBarStyleLarge);
             fileChooserWebChromeClient.ProgressBar = progressbar;
             Control.SetWebChromeClient(fileChooserWebChromeClient);
-            (Control as ViewGroup).AddView(progressbar);
+            Control.AddView(progressbar);
         }
 
         public class FileChooserWebChromeClient : WebChromeClient
